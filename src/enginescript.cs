@@ -640,6 +640,7 @@ public class enginescript : MonoBehaviour {
 		
 		}else{
 		    scoresFeedback.GetComponent<Text>().text = "Error! Please try again...";
+		    scoresFeedback.SetActive(true);
 		}
 	}
 	

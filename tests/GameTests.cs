@@ -3,6 +3,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -254,7 +256,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Scores_SubmittingThanksFillsTheLeaderboardAndSavesTheNameOrShowsAnErrorAnswer()
+    public void Scores_SubmittingThanksFillsTheLeaderboardAndSavesTheNameOrShowsTheError()
     {
         Game();
         Click("Start");
@@ -269,6 +271,16 @@ public class GameTests
         Find("Nickname").GetComponent<InputField>().text = "";
         Click("submitMyScoreBtn");
         Until(() => feedback.activeSelf);
+        Assert.Equal("Error! Please try again...", feedback.GetComponent<Text>().text);
+
+        var proxy = HttpClient.DefaultProxy;
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
+        Click("Cancel");
+        Click("highscores");
+        Click("submitMyScoreBtn");
+        Until(() => feedback.activeSelf);
+        HttpClient.DefaultProxy = proxy;
+        Assert.True(feedback.activeSelf);
         Assert.Equal("Error! Please try again...", feedback.GetComponent<Text>().text);
 
         Find("Nickname").GetComponent<InputField>().text = "Zed";
