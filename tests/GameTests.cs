@@ -68,6 +68,13 @@ public class GameTests
         Run(Frame);
     }
 
+    private static void AssertVrMode(bool vr)
+    {
+        Assert.Equal(vr, Cardboard.SDK.VRModeEnabled);
+        Assert.Equal(vr ? 0.71f : 0.5f, Any("ui_pan").transform.localPosition.y);
+        Assert.Equal(vr ? 0.71f : 0.5f, Any("score_pan").transform.localPosition.y);
+    }
+
     // Plays a level to its end and past the dialog's 2 s lock.
     private static void PlayLevel()
     {
@@ -102,9 +109,7 @@ public class GameTests
 
         Assert.Contains("* scene: mainscene", output.ToString());
         Assert.Equal("Bob", Any("Nickname").GetComponent<InputField>().text);
-        Assert.True(Cardboard.SDK.VRModeEnabled);
-        Assert.Equal(0.71f, Any("ui_pan").transform.localPosition.y);
-        Assert.Equal(0.71f, Any("score_pan").transform.localPosition.y);
+        AssertVrMode(true);
     }
 
     [Fact]
@@ -138,8 +143,7 @@ public class GameTests
         Assert.Equal("0", Text("score_pan"));
         Assert.True(Find("GazePointer").GetComponent<Renderer>().enabled);
         Assert.Equal("mobile_med", QualitySettings.names[QualitySettings.GetQualityLevel()]);
-        Assert.False(Cardboard.SDK.VRModeEnabled);
-        Assert.Equal(0.5f, Any("ui_pan").transform.localPosition.y);
+        AssertVrMode(false);
     }
 
     [Fact]
@@ -302,13 +306,9 @@ public class GameTests
     {
         Game();
         Click("VRMode");
-        Assert.True(Cardboard.SDK.VRModeEnabled);
-        Assert.Equal(0.71f, Any("ui_pan").transform.localPosition.y);
-        Assert.Equal(0.71f, Any("score_pan").transform.localPosition.y);
+        AssertVrMode(true);
         Click("VRMode");
-        Assert.False(Cardboard.SDK.VRModeEnabled);
-        Assert.Equal(0.5f, Any("ui_pan").transform.localPosition.y);
-        Assert.Equal(0.5f, Any("score_pan").transform.localPosition.y);
+        AssertVrMode(false);
     }
 
     [Fact]
