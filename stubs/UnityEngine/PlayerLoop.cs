@@ -40,11 +40,11 @@ namespace UnityEngine
                 routines.Remove(r);
                 if (r.owner && r.owner.gameObject.activeInHierarchy) Resume(r.owner, r.routine);
             }
+            var renderers = Object.FindObjectsOfType<Renderer>(false).Where(r => r.enabled).ToList();
             foreach (var camera in Object.FindObjectsOfType<Camera>(false).Where(c => c.enabled))
             {
                 Camera.current = camera;
-                foreach (var r in Object.FindObjectsOfType<Renderer>(false).Where(r => r.enabled))
-                    r.gameObject.SendMessage("OnWillRenderObject");
+                renderers.ForEach(r => r.gameObject.SendMessage("OnWillRenderObject"));
             }
             Camera.current = null;
         }
