@@ -601,7 +601,7 @@ public class enginescript : MonoBehaviour {
 		//get
 		WWW www = new WWW(url, post);
 		//wait
-		StartCoroutine(WaitForRequest(www));
+		StartCoroutine(WaitForRequest(www, false));
 	}
 	
 	//send scores to server
@@ -621,17 +621,19 @@ public class enginescript : MonoBehaviour {
 	    StartCoroutine(WaitForRequest(www));
 	}
 	
-	IEnumerator WaitForRequest(WWW www){
+	IEnumerator WaitForRequest(WWW www, bool submitting = true){
 		yield return www;
 
 		if(www.error==null){
 		    JSONNode json = JSON.Parse(www.text);
 
 		    if(json["error"]==null){
-			GameObject.Find("submitMyScoreBtn").GetComponent<Button>().interactable = false;
-			justSubmited=true;
-			scoresFeedback.GetComponent<Text>().text = "Thank you!";
-			scoresFeedback.SetActive(true);
+			if(submitting){
+			    GameObject.Find("submitMyScoreBtn").GetComponent<Button>().interactable = false;
+			    justSubmited=true;
+			    scoresFeedback.GetComponent<Text>().text = "Thank you!";
+			    scoresFeedback.SetActive(true);
+			}
 			displayLeaderboard(json);
 		    }else{
 			scoresFeedback.GetComponent<Text>().text = "Error! Please try again...";

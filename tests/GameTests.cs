@@ -299,6 +299,16 @@ public class GameTests
         Assert.Null(Find("Leaderboard"));
         Assert.NotNull(Find("Dialog_Canvas"));
         Assert.False(Button("submitMyScoreBtn").interactable);
+
+        Game();
+        PlayLevel();
+        Click("highscores");
+        Click("ShowLeaderboard");
+        Until(() => Any("first").activeSelf);
+        Assert.Contains("3pt Zed", new[] { "first", "second", "third", "fourth", "fifth" }.Select(Text));
+        Click("CloseLeaderboard");
+        Assert.False(Any("Result_msg").activeSelf);
+        Assert.True(Button("submitMyScoreBtn").interactable);
     }
 
     [Fact]
