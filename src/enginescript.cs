@@ -352,7 +352,7 @@ public class enginescript : MonoBehaviour {
 	private void ShootBullet()
 		{
 		    //bullets spawn slightly below the camera
-			bulletlist.Add(Instantiate(myBullet, maincam.transform.position-new Vector3(0f,0.1f,0f), Quaternion.identity) as GameObject);
+			bulletlist.Add(Instantiate(myBullet, maincam.transform.position-new Vector3(0f,0.1f,0f), Quaternion.identity));
 		}
 	private void DestroyBullets(){
 		foreach(GameObject bullet in bulletlist){
@@ -363,7 +363,7 @@ public class enginescript : MonoBehaviour {
 
 	private void createEnemies() {
 		for (int i = 0; i < numenemies; i++) {
-			enemylist[i] =  Instantiate(myEnemy, startingPosition, Quaternion.identity) as GameObject;
+			enemylist[i] =  Instantiate(myEnemy, startingPosition, Quaternion.identity);
 		}
 	}
 

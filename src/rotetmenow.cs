@@ -11,11 +11,11 @@ public class rotetmenow : MonoBehaviour {
 
             // Two separate random draws: 20% tilt at 90, 40% at 45, 40% at -70, about +8 degrees
             // per second on average.
-            if ((float)Random.value > 0.8)
+            if (Random.value > 0.8)
             {
                   transform.RotateAround(transform.position, transform.right, Time.deltaTime * 90f);
             }
-            else if ((float)Random.value > 0.5)
+            else if (Random.value > 0.5)
             {
                   transform.RotateAround(transform.position, transform.right, Time.deltaTime * 45f);
             }
