@@ -526,14 +526,14 @@ public class enginescript : MonoBehaviour {
 
 	public void repositionMe(){
 
-		int prosim = UnityEngine.Random.Range(0,respawn.Length);
-		while(prosim==prevstartingposition){
-		    prosim = UnityEngine.Random.Range(0,respawn.Length);
+		int spawnIndex = UnityEngine.Random.Range(0,respawn.Length);
+		while(spawnIndex==prevstartingposition){
+		    spawnIndex = UnityEngine.Random.Range(0,respawn.Length);
 		}
-		prevstartingposition = prosim;
-		Vector3 prosim_pos = respawn[prosim].transform.position;
-		startingPosition = prosim_pos;
-		cbplayer.transform.position = prosim_pos;
+		prevstartingposition = spawnIndex;
+		Vector3 spawnPosition = respawn[spawnIndex].transform.position;
+		startingPosition = spawnPosition;
+		cbplayer.transform.position = spawnPosition;
 	}
 
 	//GENERAL FUNCTIONS
@@ -566,17 +566,17 @@ public class enginescript : MonoBehaviour {
 		scoresFeedback.SetActive(false);
 		if(!justSubmited)GameObject.Find("submitMyScoreBtn").GetComponent<Button>().interactable = true;
 		restartPannel.SetActive(false);
-		int myRecalcType = 2;
+		int multiplier = 2;
 		if(gametime==15f){
-		    myRecalcType = scoreMultipliers[0];
+		    multiplier = scoreMultipliers[0];
 		}else if(gametime==30f){
-		    myRecalcType = scoreMultipliers[1];
+		    multiplier = scoreMultipliers[1];
 		}else{
-		    myRecalcType = scoreMultipliers[2];
+		    multiplier = scoreMultipliers[2];
 		}
-		GameObject.Find("MultiplierText").GetComponentInChildren<Text>().text = "x"+myRecalcType.ToString();
-		GameObject.Find("ScoreText").GetComponentInChildren<Text>().text = (score*myRecalcType).ToString()+" points";
-		recalculatedScore = score*myRecalcType;
+		GameObject.Find("MultiplierText").GetComponentInChildren<Text>().text = "x"+multiplier.ToString();
+		GameObject.Find("ScoreText").GetComponentInChildren<Text>().text = (score*multiplier).ToString()+" points";
+		recalculatedScore = score*multiplier;
 	}
 
 	public void submitHighScores(){
