@@ -13,7 +13,7 @@ public class enginescript : MonoBehaviour {
 	private Vector3 startingPosition;
 	private GameObject welcomeScreen;
 	private GameObject cbplayer;
-	private GameObject sir;
+	private GameObject cheese;
 
 	private GameObject startCanvas;
 	private GameObject dialogcanvas;
@@ -110,7 +110,7 @@ public class enginescript : MonoBehaviour {
 
 		cbplayer = GameObject.Find("CardboardMain");
 		startingPosition = cbplayer.transform.position;
-		sir = GameObject.Find("Cheese");
+		cheese = GameObject.Find("Cheese");
 		startCanvas = GameObject.Find("Start_Canvas");
 	        crosshair = GameObject.Find("crosshair");
 		startpannel = GameObject.Find("Start_Canvas/start_panel");
