@@ -465,8 +465,7 @@ public class enginescript : MonoBehaviour {
 	}
 
 	public bool quatCompare(Quaternion one, Quaternion two){
-		float tmpangle = Quaternion.Angle(one,two);
-		if(tmpangle < 5f)return true;
+		if(Quaternion.Angle(one,two) < 5f)return true;
 		return false;
 	}
 
@@ -650,7 +649,6 @@ public class enginescript : MonoBehaviour {
 		if(myarr==null){
 		    getLeaderBoard();//this runs only on leaderboard button
 		}else{
-		    GameObject leaderboard2 = GameObject.Find("lb_pannel");
 		    if(myarr!=null){
 
 			int j = 0;
